@@ -25,6 +25,11 @@ public class LevelProgress : MonoBehaviour {
 
 	}
 
+	// Called by an enemy's death event.
+	public void EnemyDefeated () {
+		enemies++;
+	}
+
 	void OnTriggerEnter(Collider col)
 	{
 		if(col.gameObject.tag == "Horse")
