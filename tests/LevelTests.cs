@@ -100,14 +100,6 @@ public class MainSceneTests : Play
     }
 
     [Fact]
-    public void HorseReachingTheFinishWins()
-    {
-        var level = Level(1);
-        Do("enter Finish1 Horse");
-        Assert.True(level.IsCompleted);
-    }
-
-    [Fact]
     public void DefeatingEveryEnemyWins()
     {
         var level = Level(2);

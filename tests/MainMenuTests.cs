@@ -67,12 +67,13 @@ public class MainMenuTests : Play
     }
 
     [Fact]
-    public void FirstMusicObjectLivesOnAndASecondRemovesItself()
+    public void FirstMusicAndSoundObjectsLiveOnAndASecondRemovesItself()
     {
-        var music = MusicManger.ins;
+        var (music, sounds) = (MusicManger.ins, GlobalAudioPlayer.audioPlayer);
         Level(1);
         Do("Popwindows menu");
         Assert.Same(music, Object.FindObjectsOfType<MusicManger>().Single());
+        Assert.Same(sounds, Object.FindObjectsOfType<GlobalAudioPlayer>().Single());
     }
 
     [Fact]
