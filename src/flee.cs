@@ -53,7 +53,7 @@ public class flee : MonoBehaviour {
 
 	void OnTriggerEnter(Collider col)
 	{
-		if(col.gameObject.tag == "Horse")
+		if(col.gameObject.tag == "Horse" && !trig)
 		{
 			anim.SetFloat ("InputVertical", 1.5f);
 			anim.SetFloat ("InputMagnitude", 1.5f);

@@ -90,8 +90,9 @@ public class MainSceneTests : Play
     {
         var level = Level(1);
         level.myTimer = 160;
-        Do("move Rider0 0 0 47");
+        Do("move Rider0 0 0 47", "exit Suspect1 Horse", "enter Suspect1 Horse");
         Assert.Equal(1, Find("Suspect1").GetComponent<Animator>().GetFloat("HandsUp"));
+        Assert.Equal(0, Find("Suspect1").GetComponent<NavMeshAgent>().speed);
         Do("enter Finish1 Horse");
         Assert.Equal((3, 150), (GlobalValue.SavedMedals, GlobalValue.SavedCash));
         Assert.False(Shown("Success"));
