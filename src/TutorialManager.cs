@@ -60,7 +60,7 @@ public class TutorialManager : MonoBehaviour
     {
         yield return new WaitForSeconds(tutorial[_counter].uiDelay);
 
-        if (tutorial[_counter].UiElement.gameObject)
+        if (tutorial[_counter].UiElement)
         {
             
             if (tutorial[_counter].overlay)
@@ -101,9 +101,9 @@ public class TutorialManager : MonoBehaviour
             StartCoroutine(ShowTutorial());
             StartCoroutine(Instructions(tutorial[_counter].instructions));
         }
-        else
+        else if (!IsInvoking("StartLevel"))
         {
-            // After the last step the level starts 3 seconds later.
+            // After the last step the level starts 3 seconds later, unless Finish has already scheduled it.
             Invoke("StartLevel", 3);
         }
     }
@@ -130,7 +130,10 @@ public class TutorialManager : MonoBehaviour
 
         // Marks the tutorial done, so later loads call StartGame straight from Popwindows.Start.
         GlobalValue.Tutorial = 1;
-        Invoke("StartLevel", 3);
+        if (!IsInvoking("StartLevel"))
+        {
+            Invoke("StartLevel", 3);
+        }
     }
 
     public IEnumerator Instructions(string[] tips)
@@ -138,7 +141,7 @@ public class TutorialManager : MonoBehaviour
         int countIns = 0;
 
 
-        if (tips[countIns] != null)
+        if (tips.Length > 0 && tips[countIns] != null)
         {
             pnlIns.SetActive(true);
             StartCoroutine(Wait_String(tips[countIns]));

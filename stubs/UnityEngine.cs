@@ -19,7 +19,7 @@ namespace UnityEngine
         public static string scene = "", pending;
         public static bool quit;
         internal static readonly List<GameObject> objects = new();
-        internal static readonly List<(float at, Action act)> timers = new();
+        internal static readonly List<(float at, Action act, object key)> timers = new();
         static readonly List<Routine> routines = new();
 
         class Routine
@@ -147,7 +147,7 @@ namespace UnityEngine
         {
             if (t > 0)
             {
-                Engine.timers.Add((Time.time + t, () => Destroy(obj)));
+                Engine.timers.Add((Time.time + t, () => Destroy(obj), null));
                 return;
             }
             if (!obj) return;
@@ -295,7 +295,9 @@ namespace UnityEngine
         public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
 
         public void Invoke(string methodName, float time) =>
-            Engine.timers.Add((Time.time + time, () => { if (this) Engine.Send(this, methodName); }));
+            Engine.timers.Add((Time.time + time, () => { if (this) Engine.Send(this, methodName); }, (this, methodName)));
+
+        public bool IsInvoking(string methodName) => Engine.timers.Any(t => Equals(t.key, (this, methodName)));
     }
 
     public class WaitForSeconds

@@ -252,8 +252,12 @@ public class MainSceneTests : Play
     public void FinishMarksTheTutorialSeenSoTheNextLevelStartsAtOnce()
     {
         var level = Level(1, tutorialSeen: false);
-        Do("TutorialManager Finish", "wait 3.1");
+        int starts = 0;
+        level.EventGameStart.AddListener(() => starts++);
+        Do("TutorialManager Next", "wait 1.6", "TutorialManager Finish", "wait 3.1");
         Assert.True(!Shown("Tutorial") && level.isTimeRunning && GlobalValue.Tutorial == 1);
+        Do("wait 2");
+        Assert.Equal(1, starts);
         Do("Popwindows menu", "MainMenu play LevelSelection", "click LevelButton1", "wait 1.1");
         Assert.True(Popwindows.instance.isTimeRunning);
     }
