@@ -127,7 +127,7 @@ public class GlobalValue : MonoBehaviour
     /// <summary>
     /// Range(0, 3) returns 0, 1 or 2, so the reward button shows about one time in three.
     /// </summary>
-    public static bool isShowRewardButtton()
+    public static bool isShowRewardButton()
     {
         return Random.Range(0, 3) == 1 ? true : false;
     }

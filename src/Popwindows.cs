@@ -469,7 +469,7 @@ public class Popwindows : MonoBehaviour
     public void ShowAd(string zone = "rewardedVideo")
     {
         var options = new ShowOptions();
-        options.resultCallback = AdCallbackhanler;
+        options.resultCallback = AdCallbackHandler;
 
         // If the zone is not ready nothing is shown and no callback comes, so no revive happens.
         if (Advertisement.IsReady(zone))
@@ -478,7 +478,7 @@ public class Popwindows : MonoBehaviour
         }
     }
 
-    private void AdCallbackhanler(ShowResult result)
+    private void AdCallbackHandler(ShowResult result)
     {
         switch (result)
         {

@@ -144,7 +144,7 @@ public class TutorialManager : MonoBehaviour
         if (tips.Length > 0 && tips[countIns] != null)
         {
             pnlIns.SetActive(true);
-            StartCoroutine(Wait_String(tips[countIns]));
+            StartCoroutine(TypeString(tips[countIns]));
 
             // Only the first two instructions are shown; the second follows after insDelay.
             if (tips.Length > 1)
@@ -152,20 +152,20 @@ public class TutorialManager : MonoBehaviour
                 countIns++;
                 yield return new WaitForSeconds(tutorial[_counter].insDelay);
 
-                StartCoroutine(Wait_String(tips[countIns]));
+                StartCoroutine(TypeString(tips[countIns]));
             }
         }
     }
 
-    IEnumerator Wait_String(string s)
+    IEnumerator TypeString(string s)
     {
         Message = s;
 
         txtIns.text = string.Empty;
 
-        foreach (char S1 in Message.ToCharArray())
+        foreach (char letter in Message.ToCharArray())
         {
-            txtIns.text += S1;
+            txtIns.text += letter;
             // Types at 0.025 s per character, so 40 characters take about 1 second.
             yield return new WaitForSeconds(.025f);
         }

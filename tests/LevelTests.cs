@@ -292,6 +292,6 @@ public class MainSceneTests : Play
         (GlobalValue.SavedMedals, GlobalValue.Tutorial, GlobalValue.PlayerId, GlobalValue.HorseSkin) = (2, 3, 4, 5);
         (GlobalValue.HorseSaddle, GlobalValue.HorseMane, GlobalValue.HorseArmor, GlobalValue.Combo) = (6, 7, 8, 9);
         Assert.Equal(Enumerable.Range(1, 9), Saved());
-        Assert.InRange(Enumerable.Range(0, 3000).Count(_ => GlobalValue.isShowRewardButtton()), 800, 1200);
+        Assert.InRange(Enumerable.Range(0, 3000).Count(_ => GlobalValue.isShowRewardButton()), 800, 1200);
     }
 }
