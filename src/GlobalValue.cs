@@ -129,6 +129,6 @@ public class GlobalValue : MonoBehaviour
     /// </summary>
     public static bool isShowRewardButton()
     {
-        return Random.Range(0, 3) == 1 ? true : false;
+        return Random.Range(0, 3) == 1;
     }
 }

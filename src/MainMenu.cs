@@ -29,7 +29,6 @@ public class MainMenu : MonoBehaviour {
 		ConsoliAds.Instance.initialize(true);
 		Exit.SetActive(false);
 		Rate.SetActive(false);
-		Rate.SetActive(false);
 		if (instance == null) {
 				instance = this;
 			} 
@@ -129,10 +128,10 @@ public class MainMenu : MonoBehaviour {
 		// Toggles between fully muted and full volume; any nonzero volume counts as on.
 		if (AudioListener.volume > 0.0f) {
 			AudioListener.volume = 0.0f;
-            imgSoundButton.GetComponent<Image>().sprite = spSoundOff;
+            imgSoundButton.sprite = spSoundOff;
 		} else {
 			AudioListener.volume = 1.0f;
-            imgSoundButton.GetComponent<Image>().sprite = spSoundOn;
+            imgSoundButton.sprite = spSoundOn;
         }
     }
 

@@ -68,7 +68,7 @@ public class TutorialManager : MonoBehaviour
                 imgOverlay.GetComponent<Image>().enabled = true;
             }
 
-            tutorial[_counter].UiElement.gameObject.SetActive(true);
+            tutorial[_counter].UiElement.SetActive(true);
             // Moved under pnlOverlay as the last child, so it draws above the overlay image.
             // nextTutorial later sends it to the first slot.
             tutorial[_counter].UiElement.transform.parent = pnlOverlay.transform;
